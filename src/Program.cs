@@ -14,12 +14,16 @@ namespace NormalizaBatch
             {
                 Console.WriteLine("Working...");
 
+                Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
                 var files = Directory.GetFiles(Directory.GetCurrentDirectory(), "*.csv");
 
                 // Any file failure surfaces as an AggregateException, so only its message is
                 // printed.
                 Parallel.ForEach(files, f => {
-                    string s = File.ReadAllText(f);
+                    // Read as UTF-8 (or by its byte order mark), else as Windows-1252.
+                    string s;
+                    try { s = File.ReadAllText(f, new UTF8Encoding(false, true)); }
+                    catch (DecoderFallbackException) { s = File.ReadAllText(f, Encoding.GetEncoding(1252)); }
                     // A match is a digit or ¾ followed by two quote marks, e.g. 5"" becomes 5" ";
                     // the inserted space keeps the pair from reading as one escaped quote.
                     var mc = Regex.Matches(s, "(\\d|¾)\"\"");

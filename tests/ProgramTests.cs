@@ -29,7 +29,9 @@ public class ProgramTests
     public void NormalizesCsvFiles()
     {
         var dir = Folder();
+        File.WriteAllBytes(Path.Combine(dir, "b.csv"), new byte[] { 0xBE, 34, 34 });
         Assert.Contains("Job done!", Run(dir));
+        Assert.Equal("¾\" \"", File.ReadAllText(Path.Combine(dir, "b_F.csv")));
         Assert.Equal("5\" \",x\n¾\" \",y\nsay \"\"hi\"\"\n", File.ReadAllText(Path.Combine(dir, "a_F.csv")));
     }
 
